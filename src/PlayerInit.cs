@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Runs on every player copy. It shows the new-player camera and alerts, and registers remote
+/// players with PartRepository.
+/// </summary>
+public class PlayerInit : Photon.MonoBehaviour {
+	//used to brief the new player on what they need to do in order to fulfill their role, until we have something more elegant to offer them.
+
+	public Transform newPlayerCamPos;
+	private GameObject newPlayerCam;
+	private NewPlayerCam NPC;
+
+	void Awake(){
+		newPlayerCam = GameObject.Find("NewPlayerCam");
+		NPC = newPlayerCam.GetComponent<NewPlayerCam>();
+	}
+
+	void Start () {
+		StartCoroutine(InitiateNewPlayerAlert());
+		// The 5s delay gives BodySelection time to receive body and skin before ConnectAction
+		// copies them.
+		Invoke("UpdatePartRepository", 5f);
+	}
+
+	void UpdatePartRepository(){
+		//let the player parts repository know of the new person in the room.
+		if(!photonView.isMine){
+			// The view ID is stored here. PartRepository later divides it to match a disconnected
+			// player number.
+			GameObject.Find("PartRepository").GetComponent<PartRepository>().ConnectAction(photonView.viewID, this.gameObject);
+		}
+	}
+	IEnumerator InitiateNewPlayerAlert () {
+
+		while(GenerateTerrain.finishedGenerating == false) {
+			WaitForSeconds waitTime = new WaitForSeconds(0.05f);
+			yield return waitTime;
+		}
+
+		//wait a little bit for control over the camera and ui
+		yield return new WaitForSeconds(3f);
+		if(this.gameObject.name != "HostPlayer"){
+			// Every non-host copy is renamed to the newest player ID. Names therefore need not
+			// match the ID set in PlayerCreator.
+			gameObject.name = "Player" + PlayerManager.newestPlayerID;
+			newPlayerCam.transform.position = newPlayerCamPos.position;
+			newPlayerCam.transform.rotation = newPlayerCamPos.rotation;
+			NPC.Begin();
+
+			//let everyone now about the new player hallucination if available.
+			MessageDispatcher.Telegram TEL = new MessageDispatcher.Telegram();
+			TEL.genMsg = ETypes.GeneralMessage.newPlayer;
+			TEL.emotionState = ETypes.EmotionState.none;
+			// The same telegram goes to both Earthsound and hallucination. Both objects must
+			// exist.
+			MessageDispatcher.DispatchMessage(GameObject.Find("Earthsound").GetComponent<EarthSounds>(), TEL);
+			MessageDispatcher.DispatchMessage(GameObject.Find("hallucination").GetComponent<Hallucinations>(), TEL);
+		}
+		yield return null;
+	}
+}
