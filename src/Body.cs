@@ -21,6 +21,7 @@ public class Body : MonoBehaviour {
 				playerScript.cameraPos = camPos;
 			}
 			
+			myAnim.isControllable = true;
 			if(headless){
 				playerScript.headlessAnimate = myAnim;
 			}else{

@@ -329,7 +329,7 @@ public class RandomObjectDistribution : VariableExtension {
             if (myEnvAss.myTileNum == EnvObjCamActions.currentBuildingTile)
             {
                 Debug.Log(goToAdd.name + ", unfortunately, ended up in the same tile as player is currently and had to be destroyed.");
-                Destroy(goToAdd);
+                Destroy(lastObjectCreated);
                 Debug.Log("Trying again...");
                 // Retries with the current type; each retry draws a new vertex, and the recursion
                 // stops only when a different tile is picked.

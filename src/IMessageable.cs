@@ -1,0 +1,6 @@
+/// <summary>
+/// A receiver of MessageDispatcher telegrams.
+/// </summary>
+public interface IMessageable {
+	void OnMessage(MessageDispatcher.Telegram telegram);
+}
