@@ -20,7 +20,6 @@ public abstract class Session
     {
         Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("proto").FullName);
         Restart();
-        UnityEngine.Random.InitState(7);
     }
 
     // Every static of the engine and the game as it stood at process start.
@@ -38,11 +37,12 @@ public abstract class Session
             }
     }
 
-    /// <summary>A new run in the same folder: the statics as at start, collections empty again.</summary>
+    /// <summary>A new run in the same folder: the statics as at start, collections empty, a new random seed.</summary>
     protected static void Restart()
     {
         foreach ((FieldInfo f, object value) in atStart)
             f.SetValue(null, value is IEnumerable && !(value is string) && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
+        UnityEngine.Random.InitState(System.Random.Shared.Next());
     }
 
     /// <summary>Loads "proto" and plays it for some seconds.</summary>
@@ -75,6 +75,12 @@ public abstract class Session
         foreach (Transform t in GameObject.Find("ProceduralGrid").transform.Find("EnvironmentObjects"))
             if (prefab == null || t.name == prefab + "(Clone)") placed.Add(t.gameObject);
         return placed;
+    }
+
+    // Clears the fill marks, so the next placement cannot be skipped for a filled vertex.
+    protected static void FreeVertices()
+    {
+        for (int v = 0; v < GenerateTerrain.vertexInfo.Length; v++) GenerateTerrain.vertexInfo[v].filledByObject = false;
     }
 
     protected static int Count(string objectName)

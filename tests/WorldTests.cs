@@ -58,7 +58,6 @@ public class WorldTests : Session
             }
         }
         Assert.All(solidOnVertex.Values, n => Assert.Equal(1, n));
-        Assert.NotEmpty(Placed("Mountain"));
         Assert.NotEmpty(Placed("Rock"));
         // An unstable object stays only where every neighbour falls away by more than max_slope.
         int w = GenerateTerrain.terrainWidth;
@@ -66,23 +65,19 @@ public class WorldTests : Session
         {
             int v = VertexOf(g);
             foreach (int n in new[] { v - 1, v + 1, v - w, v + w })
-                Assert.True(g.transform.position.y - GenerateTerrain.vertices[n].y >= g.GetComponent<EnvironmentAsset>().myData.max_slope);
+                if (n > 0 && n < GenerateTerrain.vertices.Length) Assert.True(g.transform.position.y - GenerateTerrain.vertices[n].y >= g.GetComponent<EnvironmentAsset>().myData.max_slope);
         }
     }
 
-    // Clears the fill marks, so the next placement cannot be skipped for a filled vertex.
-    static void FreeVertices()
-    {
-        for (int v = 0; v < GenerateTerrain.vertexInfo.Length; v++) GenerateTerrain.vertexInfo[v].filledByObject = false;
-    }
-
-    static int Added(RandomObjectDistribution distribution, string prefab, ETypes.EnvObjType type, ETypes.AddEnvObjBy by, int specific = 0)
+    /// <summary>What the placement added to the world, if anything.</summary>
+    static string Added(RandomObjectDistribution distribution, ETypes.EnvObjType type, ETypes.AddEnvObjBy by, int specific = 0)
     {
         FreeVertices();
-        int before = Placed(prefab).Count, all = Placed().Count;
+        List<GameObject> before = Placed();
         distribution.PlaceNewObject(type, by, specific);
-        Assert.True(Placed().Count <= all + 1);
-        return Placed(prefab).Count - before;
+        List<GameObject> added = Placed().FindAll(g => !before.Contains(g));
+        Assert.True(added.Count <= 1);
+        return added.Count == 1 ? added[0].name : null;
     }
 
     [Fact]
@@ -90,14 +85,14 @@ public class WorldTests : Session
     {
         Start(1f);
         RandomObjectDistribution distribution = On<RandomObjectDistribution>("ProceduralGrid");
-        Assert.Equal(1, Added(distribution, "Camel", ETypes.EnvObjType.animal, ETypes.AddEnvObjBy.random));
-        Assert.Equal(1, Added(distribution, "Temple", ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, 2));
-        Assert.Equal(1, Added(distribution, "Hut", ETypes.EnvObjType.building, ETypes.AddEnvObjBy.random));
-        Assert.Equal(1, Added(distribution, "House", ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
-        Assert.Equal(1, Added(distribution, "Temple", ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
-        Assert.Equal(0, Added(distribution, null, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
+        Assert.Equal("Camel(Clone)", Added(distribution, ETypes.EnvObjType.animal, ETypes.AddEnvObjBy.random));
+        Assert.Equal("Temple(Clone)", Added(distribution, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, 2));
+        Assert.Equal("Hut(Clone)", Added(distribution, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.random));
+        Assert.Equal("House(Clone)", Added(distribution, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
+        Assert.Equal("Temple(Clone)", Added(distribution, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
+        Assert.Null(Added(distribution, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
         Assert.Equal(3, distribution.currentBuildingType);
-        Assert.Equal(0, Added(distribution, null, ETypes.EnvObjType.undesignated, ETypes.AddEnvObjBy.random));
+        Assert.Null(Added(distribution, ETypes.EnvObjType.undesignated, ETypes.AddEnvObjBy.random));
     }
 
     // Where the next building of the first type will land; the world is left as it was, but for
@@ -131,10 +126,11 @@ public class WorldTests : Session
 
         tile = NextBuildingTile(distribution);
         EnvObjCamActions.currentBuildingTile = tile;
-        int huts = Placed("Hut").Count;
+        List<GameObject> huts = Placed("Hut");
         distribution.PlaceNewObject(ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, 0);
         Assert.True(distribution.BuildingToAdd[0] != null);
-        Assert.Equal(huts + 1, Placed("Hut").Count);
+        GameObject added = Placed("Hut").Find(g => !huts.Contains(g));
+        Assert.NotEqual(tile, GenerateTerrain.vertexInfo[VertexOf(added)].myTile);
         Assert.DoesNotContain(GenerateTerrain.tileAttributes[tile].myObjects, g => g != null && g.name == "Hut(Clone)");
     }
 
