@@ -14,12 +14,20 @@ using Xunit;
 /// Each test starts as a new run of the game would: the engine's and the game's statics as at
 /// process start, in an empty working folder. Start() loads the example's scene.
 /// </summary>
-public abstract class Session
+public abstract class Session : IDisposable
 {
+    string folder = Directory.CreateTempSubdirectory("proto").FullName;
+
     protected Session()
     {
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("proto").FullName);
+        Directory.SetCurrentDirectory(folder);
         Restart();
+    }
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(Path.GetTempPath());
+        Directory.Delete(folder, true);
     }
 
     // Every static of the engine and the game as it stood at process start.
