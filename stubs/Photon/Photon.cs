@@ -63,11 +63,9 @@ public static class PhotonNetwork
 
     public static PhotonPlayer player { get; private set; } = new PhotonPlayer(1);
     public static bool offlineMode { get; set; }
-    public static bool inRoom { get; private set; }
 
     public static bool CreateRoom(string roomName)
     {
-        inRoom = true;
         masterClient = player;
         Engine.Broadcast("OnJoinedRoom");
         return true;
@@ -75,7 +73,7 @@ public static class PhotonNetwork
 
     public static bool LeaveRoom()
     {
-        inRoom = false;
+        masterClient = null;
         return true;
     }
 

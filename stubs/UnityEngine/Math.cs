@@ -21,9 +21,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return From(a.N + b.N); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return From(a.N - b.N); }
-        public static Vector3 operator *(Vector3 a, float d) { return From(a.N * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return From(a.N * d); }
-        public static Vector3 operator /(Vector3 a, float d) { return From(a.N / d); }
         // As in the engine, == allows for float error while Equals is exact.
         public static bool operator ==(Vector3 a, Vector3 b) { return (a.N - b.N).LengthSquared() < 9.99999944E-11f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -65,11 +62,6 @@ namespace UnityEngine
             Num.Vector3 u = Num.Vector3.Cross(f, r);
             return From(Num.Quaternion.CreateFromRotationMatrix(new Num.Matrix4x4(
                 r.X, r.Y, r.Z, 0f, u.X, u.Y, u.Z, 0f, f.X, f.Y, f.Z, 0f, 0f, 0f, 0f, 1f)));
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F3}, {1:F3}, {2:F3}, {3:F3})", x, y, z, w);
         }
     }
 
