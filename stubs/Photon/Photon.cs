@@ -107,15 +107,20 @@ public static class PhotonNetwork
     static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, PhotonPlayer owner, int firstViewID)
     {
         GameObject prefab = (GameObject)Resources.Load(prefabName);
+        bool copyOfViews = firstViewID != 0;
         return (GameObject)Engine.Copy(prefab, position, rotation, copy =>
         {
             foreach (PhotonView v in Views(copy))
             {
-                lastViewNumber.TryGetValue(owner.ID, out int n);
-                if (firstViewID == 0) lastViewNumber[owner.ID] = ++n;
-                v.viewID = firstViewID == 0 ? owner.ID * 1000 + n : firstViewID++;
+                if (copyOfViews) v.viewID = firstViewID++;
+                else
+                {
+                    lastViewNumber.TryGetValue(owner.ID, out int n);
+                    lastViewNumber[owner.ID] = ++n;
+                    v.viewID = owner.ID * 1000 + n;
+                }
                 v.owner = owner;
-                v.mine = owner == player && firstViewID == 0;
+                v.mine = owner == player && !copyOfViews;
             }
         });
     }
