@@ -58,9 +58,8 @@ public class AbovePlayerHead : Photon.MonoBehaviour {
 
 		//silently fool the original owner of the voice that the host projections are now sounds being ''heard'' by an active and unseeable does head float :)
 		if(!photonView.isMine){
-			// Range with ints excludes the upper bound, so the last clip is never picked. With a
-			// single clip this is Range(0,0), which gives 0.
-			int r = Random.Range(0, myAudioHallucinations.Length - 1);
+			// Range with ints excludes the upper bound, so any clip may be picked.
+			int r = Random.Range(0, myAudioHallucinations.Length);
 			myAudio.clip = myAudioHallucinations[r];
 			myAudio.Play();
 		}else{

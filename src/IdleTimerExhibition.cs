@@ -39,8 +39,8 @@ public class IdleTimerExhibition : MonoBehaviour {
     {
         if(Time.time > idleEndReset)
         {
-            // The timer is only pushed back at the end of the reset, so the check starts another
-            // reset on each frame until then.
+            // The timer is pushed back at once, so one reset runs at a time.
+            ResetIdleTimer();
             StartCoroutine(ResetExhibitionState());
         }
     }

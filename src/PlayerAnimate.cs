@@ -70,8 +70,8 @@ public class PlayerAnimate : Photon.MonoBehaviour {
 	}
 
 	IEnumerator WaitToStart () {
-		// For non-controllable copies this only delays by one frame. Both kinds still subscribe
-		// and then overwrite the trail references in EnvironmentChanges.
+		// For non-controllable copies this only delays by one frame. Both kinds subscribe; only the
+		// local player's trails are handed to EnvironmentChanges.
 		if(!isControllable){
 			yield return null;
 		}
@@ -82,9 +82,11 @@ public class PlayerAnimate : Photon.MonoBehaviour {
 		}
 		GameObject.Find("GameManager").GetComponent<EventManager>().eventHandler += OnUpdate;
 
-		EnvironmentChanges envChanges = GameObject.Find("EnvironmentStates").GetComponent<EnvironmentChanges>();
-		envChanges.drawLeft = drawLeft;
-		envChanges.drawRight = drawRight;
+		if(isControllable){
+			EnvironmentChanges envChanges = GameObject.Find("EnvironmentStates").GetComponent<EnvironmentChanges>();
+			envChanges.drawLeft = drawLeft;
+			envChanges.drawRight = drawRight;
+		}
 		yield return null;
 	}
 
@@ -113,8 +115,8 @@ public class PlayerAnimate : Photon.MonoBehaviour {
 		}
 
 
-		// Animator floats change only on transitions into or out of sitUp. A direct change such as
-		// lieLeft to lieBack sets nothing new and leaves the previous float at 1.
+		// Sitting up clears the previous lying float; lying down sets its own float and clears the
+		// other two, so a direct change such as lieLeft to lieBack shows the new pose.
 		if(torsoState != previousTorsoState){
 			if(Application.platform == RuntimePlatform.Android){
 				switch (torsoState){
@@ -128,19 +130,19 @@ public class PlayerAnimate : Photon.MonoBehaviour {
 						}
 						break;
 					case ETypes.TorsoState.lieBack:
-						if(previousTorsoState == ETypes.TorsoState.sitUp){
-							anim.SetFloat("recline", 1f);
-						}
+						anim.SetFloat("lieLeft", 0f);
+						anim.SetFloat("lieRight", 0f);
+						anim.SetFloat("recline", 1f);
 						break;
 					case ETypes.TorsoState.lieLeft:
-						if(previousTorsoState == ETypes.TorsoState.sitUp){
-							anim.SetFloat("lieLeft", 1f);
-						}
+						anim.SetFloat("recline", 0f);
+						anim.SetFloat("lieRight", 0f);
+						anim.SetFloat("lieLeft", 1f);
 						break;
 					case ETypes.TorsoState.lieRight:
-						if(previousTorsoState == ETypes.TorsoState.sitUp){
-							anim.SetFloat("lieRight", 1f);
-						}
+						anim.SetFloat("recline", 0f);
+						anim.SetFloat("lieLeft", 0f);
+						anim.SetFloat("lieRight", 1f);
 						break;
 				} //end switch
 			}else{
@@ -155,24 +157,23 @@ public class PlayerAnimate : Photon.MonoBehaviour {
 						}
 						break;
 					case ETypes.TorsoState.lieBack:
-						if(previousTorsoState == ETypes.TorsoState.sitUp){
-							anim.SetFloat("recline", 1f);
-						}
+						anim.SetFloat("lieLeft", 0f);
+						anim.SetFloat("lieRight", 0f);
+						anim.SetFloat("recline", 1f);
 						break;
 					case ETypes.TorsoState.lieLeft:
-						if(previousTorsoState == ETypes.TorsoState.sitUp){
-							anim.SetFloat("lieLeft", 1f);
-						}
+						anim.SetFloat("recline", 0f);
+						anim.SetFloat("lieRight", 0f);
+						anim.SetFloat("lieLeft", 1f);
 						break;
 					case ETypes.TorsoState.lieRight:
-						if(previousTorsoState == ETypes.TorsoState.sitUp){
-							anim.SetFloat("lieRight", 1f);
-						}
+						anim.SetFloat("recline", 0f);
+						anim.SetFloat("lieLeft", 0f);
+						anim.SetFloat("lieRight", 1f);
 						break;
 				} //end switch
 			}
 		}
-		// Updated every tick, so a skipped transition is not retried.
 		previousTorsoState = torsoState;
 	} //end Update
 

@@ -136,15 +136,15 @@ public class PlayerCreator : VariableExtension {
 
 		float RangeRaycast = PlayerViewClearanceDistance; //default is about 50 when starting from a height of about 2f. too short for quad.
 		Vector3 fwd = player.transform.TransformDirection(Vector3.forward);
-		// The ray starts from this creator's position, not from the player's. It covers
-		// PlayerViewClearanceDistance along the player's forward direction.
-		RaycastHit[] hits = Physics.RaycastAll(transform.position, fwd, RangeRaycast);
+		// The ray starts from the player and covers PlayerViewClearanceDistance along its forward
+		// direction.
+		RaycastHit[] hits = Physics.RaycastAll(player.transform.position, fwd, RangeRaycast);
 		foreach(RaycastHit hit in hits){
 			if(hit.collider != null){
 				// Large objects, the terrain itself or scatter within range cause another
 				// placement attempt.
 				if(hit.collider.gameObject.tag == "massive" || hit.collider.gameObject.name == "ProceduralGrid" || hit.collider.gameObject.tag == "envScatter"){
-					Debug.Log ("Something blocking player when they are at " + transform.position); 
+					Debug.Log ("Something blocking player when they are at " + player.transform.position); 
 					RandomPosition(player, PS);
 					return;
 				}

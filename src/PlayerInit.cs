@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Runs on every player copy. It shows the new-player camera and alerts, and registers remote
-/// players with PartRepository.
+/// Runs on every player copy. It names the copy, shows the local player the new-player camera and
+/// alerts, and registers remote players with PartRepository.
 /// </summary>
 public class PlayerInit : Photon.MonoBehaviour {
 	//used to brief the new player on what they need to do in order to fulfill their role, until we have something more elegant to offer them.
@@ -43,9 +43,10 @@ public class PlayerInit : Photon.MonoBehaviour {
 		//wait a little bit for control over the camera and ui
 		yield return new WaitForSeconds(3f);
 		if(this.gameObject.name != "HostPlayer"){
-			// Every non-host copy is renamed to the newest player ID. Names therefore need not
-			// match the ID set in PlayerCreator.
-			gameObject.name = "Player" + PlayerManager.newestPlayerID;
+			// Each copy is named by its owner's ID, as PlayerCreator names the local player.
+			gameObject.name = "Player" + photonView.owner.ID;
+			// Only the newcomer's own client is briefed.
+			if(!photonView.isMine){ yield break; }
 			newPlayerCam.transform.position = newPlayerCamPos.position;
 			newPlayerCam.transform.rotation = newPlayerCamPos.rotation;
 			NPC.Begin();

@@ -131,10 +131,9 @@ public class RandomObjectDistribution : VariableExtension {
 
 
         List<int> possibleVertices = new List<int>();
-        for (int objT = 0; objT < objMaxAmountTiles; objT++)
+        // If no tile matches the allowed types there is no tile to draw, and the result is empty.
+        for (int objT = 0; objT < objMaxAmountTiles && tilesPossibleFromEnvTypeArray.Length > 0; objT++)
         {
-            // If no tile matches the allowed types the array is empty and the indexing below
-            // throws.
             int randomTileIndex = Random.Range(0, tilesPossibleFromEnvTypeArray.Length);
             verticesAssignedForThisObject[objT] = tilesPossibleFromEnvTypeArray[randomTileIndex];         // grab a tile allowed by the type of tile it is allowed to inhabit
 
@@ -156,10 +155,11 @@ public class RandomObjectDistribution : VariableExtension {
 
     /// <summary>
     /// Places one copy of the object on a random vertex from the list and records it in that
-    /// vertex's tile.
+    /// vertex's tile. An empty list places nothing.
     /// </summary>
     public void PlaceObjectByVertex(GameObject myOb, int[] verticesToChooseFrom)
     {
+        if (verticesToChooseFrom.Length == 0) { return; }
 
         // pick a random vertex to place this object from the array of vertices inhabited by the allowed tile types
         int randomVertex = (int) (Random.value * verticesToChooseFrom.Length);
@@ -187,8 +187,7 @@ public class RandomObjectDistribution : VariableExtension {
 
         int obTile = GenerateTerrain.vertexInfo[randomVertexNum].myTile;                            // tile num for vertex number
         GenerateTerrain.tileAttributes[obTile].myObjects.Add(instOb);                              // add instantiated object to Tile Attributes
-        // This writes the tile onto the asset passed in, not onto the new instance.
-        myEnvAss.myTileNum = obTile;
+        instOb.GetComponent<EnvironmentAsset>().myTileNum = obTile;
     }
 
 
@@ -272,9 +271,7 @@ public class RandomObjectDistribution : VariableExtension {
     public void PlaceNewObject(ETypes.EnvObjType envObjType, ETypes.AddEnvObjBy addEnvObjBy, int specificObj = 0)
     {
         int randomObj;
-        // An empty GameObject is created in the scene here and is then replaced by the prefab
-        // reference.
-        GameObject goToAdd = new GameObject();
+        GameObject goToAdd = null;
 
         // Choose an environmental object based on type
         switch (envObjType)
@@ -315,13 +312,15 @@ public class RandomObjectDistribution : VariableExtension {
         }
 
         int[] verticesToChooseFrom = AllPossibleVerticesForObject(goToAdd);
+        // Nothing is placed when the picked vertex is already filled or there is no vertex to pick.
+        lastObjectCreated = null;
         PlaceObjectByVertex(goToAdd, verticesToChooseFrom);
+        if (lastObjectCreated == null) { return; }
 
         print("Just placed a new " + goToAdd.name);
 
-        // This reads the prefab's component, which PlaceObjectByVertex just stamped with the tile
-        // number.
-        EnvironmentAsset myEnvAss = goToAdd.GetComponent<EnvironmentAsset>();
+        // The new instance, which PlaceObjectByVertex stamped with its tile number.
+        EnvironmentAsset myEnvAss = lastObjectCreated.GetComponent<EnvironmentAsset>();
 
         if (envObjType == ETypes.EnvObjType.building)
         {
@@ -331,9 +330,9 @@ public class RandomObjectDistribution : VariableExtension {
                 Debug.Log(goToAdd.name + ", unfortunately, ended up in the same tile as player is currently and had to be destroyed.");
                 Destroy(lastObjectCreated);
                 Debug.Log("Trying again...");
-                // Retries with the current type; each retry draws a new vertex, and the recursion
-                // stops only when a different tile is picked.
-                PlaceNewObject(envObjType, ETypes.AddEnvObjBy.specific, currentBuildingType);
+                // Retries with the same type; each retry draws a new vertex and fills it, and the
+                // recursion stops when a different tile or an already filled vertex is picked.
+                PlaceNewObject(envObjType, ETypes.AddEnvObjBy.specific, System.Array.IndexOf(BuildingToAdd, goToAdd));
                 return;
             }
 

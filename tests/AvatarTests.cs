@@ -76,6 +76,9 @@ public class AvatarTests : Session
         Start(1f);
         PlayerAnimate animate = Local.GetComponent<PlayerScript>().playerAnimate;
         Animator animator = animate.GetComponent<Animator>();
+        // Another client's copy starting later leaves the environment on the local player's trails.
+        CopyOnOtherClient("Player", Local);
+        Engine.Run(0.1f);
         Assert.Same(Local.transform, On<EnvironmentChanges>("EnvironmentStates").drawLeft.transform.parent.parent.parent);
 
         Input.SetAxis("LeftTrigger", 1f);
@@ -91,9 +94,12 @@ public class AvatarTests : Session
         animate.torsoState = ETypes.TorsoState.lieLeft;
         Engine.Frame();
         Assert.Equal(1f, animator.GetFloat("lieLeft"));
+        animate.torsoState = ETypes.TorsoState.lieBack;
+        Engine.Frame();
+        Assert.Equal((0f, 1f), (animator.GetFloat("lieLeft"), animator.GetFloat("recline")));
         animate.torsoState = ETypes.TorsoState.sitUp;
         Engine.Frame();
-        Assert.Equal(0f, animator.GetFloat("lieLeft"));
+        Assert.Equal((0f, 0f), (animator.GetFloat("lieLeft"), animator.GetFloat("recline")));
     }
 
     [Fact]

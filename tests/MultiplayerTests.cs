@@ -4,10 +4,9 @@ using Xunit;
 
 public class MultiplayerTests : Session
 {
-    /// <summary>Player 2 joins: what their client makes on joining arrives here.</summary>
-    static GameObject JoinRemote(out PhotonPlayer other)
+    /// <summary>Another player joins: what their client makes on joining arrives here.</summary>
+    static GameObject JoinRemote(PhotonPlayer other)
     {
-        other = PhotonNetwork.Join(2);
         PhotonNetwork.InstantiateRemote("GameMessenger", other, Vector3.zero, Quaternion.identity);
         return PhotonNetwork.InstantiateRemote("Player", other, new Vector3(20f, 1f, 20f), Quaternion.identity);
     }
@@ -38,29 +37,34 @@ public class MultiplayerTests : Session
     }
 
     [Fact]
-    public void ARemotePlayerJoiningIsShownAndAnnounced()
+    public void ANewPlayerIsShownAndAnnouncedOnItsOwnClientAndEachCopyIsNamedByItsOwner()
     {
-        Start(8f);
-        // Fresh speakers: the local player's own arrival has already played them, and its camera is over.
+        Start(4f);
+        Assert.Equal("Player1", Local.name);
+        Assert.Equal(Local.transform.Find("NewPlayerCamPos").position, GameObject.Find("NewPlayerCam").transform.position);
+        Assert.True(On<Camera>("NewPlayerCam").enabled);
+        Assert.True(On<AudioSource>("Earthsound").isPlaying && On<AudioSource>("hallucination").isPlaying);
+
+        // Fresh speakers once the local player's camera is over; then two others join at once.
+        Engine.Run(4f);
         foreach (string speaker in new[] { "Earthsound", "hallucination" })
         {
             Object.Destroy(On<AudioSource>(speaker));
             GameObject.Find(speaker).AddComponent<AudioSource>();
         }
-        GameObject remote = JoinRemote(out _);
-        Assert.Equal(2, PlayerManager.newestPlayerID);
+        GameObject second = JoinRemote(PhotonNetwork.Join(2)), third = JoinRemote(PhotonNetwork.Join(3));
         Engine.Run(3.2f);
-        Assert.Equal("Player2", remote.name);
-        Assert.Equal(remote.transform.Find("NewPlayerCamPos").position, GameObject.Find("NewPlayerCam").transform.position);
-        Assert.True(On<Camera>("NewPlayerCam").enabled);
-        Assert.True(On<AudioSource>("Earthsound").isPlaying && On<AudioSource>("hallucination").isPlaying);
+        Assert.Equal(("Player2", "Player3"), (second.name, third.name));
+        Assert.False(On<Camera>("NewPlayerCam").enabled);
+        Assert.False(On<AudioSource>("Earthsound").isPlaying || On<AudioSource>("hallucination").isPlaying);
     }
 
     [Fact]
     public void ARemotePlayerLeavingLeavesAPartOfTheirBodyBelowWhereTheyJoined()
     {
         Start(1f);
-        GameObject remote = JoinRemote(out PhotonPlayer other);
+        PhotonPlayer other = PhotonNetwork.Join(2);
+        GameObject remote = JoinRemote(other);
         Vector3 joinedAt = remote.transform.position;
         // The body and skin their client sent.
         Bodies(remote).currentBody = 1;

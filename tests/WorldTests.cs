@@ -93,20 +93,30 @@ public class WorldTests : Session
         Assert.Null(Added(distribution, ETypes.EnvObjType.building, ETypes.AddEnvObjBy.increment));
         Assert.Equal(3, distribution.currentBuildingType);
         Assert.Null(Added(distribution, ETypes.EnvObjType.undesignated, ETypes.AddEnvObjBy.random));
+
+        // No tile of an allowed type, or a tile count that truncates to none: nothing to place.
+        EnvironmentAsset.Data camel = distribution.AnimalToAdd[0].GetComponent<EnvironmentAsset>().myData;
+        camel.inTileType.central = camel.inTileType.exterior = false;
+        Assert.Null(Added(distribution, ETypes.EnvObjType.animal, ETypes.AddEnvObjBy.random));
+        camel.inTileType.central = camel.inTileType.exterior = true;
+        camel.totalTiles.minimum = 0f;
+        camel.totalTiles.maximum = 0.5f;
+        Assert.Null(Added(distribution, ETypes.EnvObjType.animal, ETypes.AddEnvObjBy.random));
     }
 
-    // Where the next building of the first type will land; the world is left as it was, but for
-    // the objects that building cleared from its tile.
-    static int NextBuildingTile(RandomObjectDistribution distribution)
+    // Where the next building of a type will land; the world is left as it was, but for the
+    // objects that building cleared from its tile.
+    static int NextBuildingTile(RandomObjectDistribution distribution, int type)
     {
         FreeVertices();
         UnityEngine.Random.State state = UnityEngine.Random.state;
-        distribution.PlaceNewObject(ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, 0);
-        List<GameObject> huts = Placed("Hut");
-        UnityEngine.Object.Destroy(huts[huts.Count - 1]);
+        distribution.PlaceNewObject(ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, type);
+        List<GameObject> built = Placed(distribution.BuildingToAdd[type].name);
+        int tile = built[built.Count - 1].GetComponent<EnvironmentAsset>().myTileNum;
+        UnityEngine.Object.Destroy(built[built.Count - 1]);
         FreeVertices();
         UnityEngine.Random.state = state;
-        return distribution.BuildingToAdd[0].GetComponent<EnvironmentAsset>().myTileNum;
+        return tile;
     }
 
     [Fact]
@@ -114,7 +124,7 @@ public class WorldTests : Session
     {
         Start(1f);
         RandomObjectDistribution distribution = On<RandomObjectDistribution>("ProceduralGrid");
-        int tile = NextBuildingTile(distribution);
+        int tile = NextBuildingTile(distribution, 0);
         GameObject explored = UnityEngine.Object.Instantiate(distribution.EnvironmentalObjects[0]);
         explored.GetComponent<EnvironmentAsset>().currentlyBeingExplored = true;
         GameObject plain = UnityEngine.Object.Instantiate(distribution.EnvironmentalObjects[0]);
@@ -124,14 +134,25 @@ public class WorldTests : Session
         Assert.True(plain == null);
         Assert.Contains(GenerateTerrain.tileAttributes[tile].myObjects, g => g != null && g.name == "Hut(Clone)");
 
-        tile = NextBuildingTile(distribution);
-        EnvObjCamActions.currentBuildingTile = tile;
-        List<GameObject> huts = Placed("Hut");
+        // A building that finds its vertex filled is not made, and clears nothing.
+        List<GameObject> before = Placed();
+        plain = UnityEngine.Object.Instantiate(distribution.EnvironmentalObjects[0]);
+        GenerateTerrain.tileAttributes[tile].myObjects.Add(plain);
+        for (int v = 0; v < GenerateTerrain.vertexInfo.Length; v++) GenerateTerrain.vertexInfo[v].filledByObject = true;
         distribution.PlaceNewObject(ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, 0);
-        Assert.True(distribution.BuildingToAdd[0] != null);
-        GameObject added = Placed("Hut").Find(g => !huts.Contains(g));
+        Assert.True(plain != null);
+        Assert.Equal(before, Placed());
+
+        // The requested type, placed again away from the player's building.
+        tile = NextBuildingTile(distribution, 2);
+        EnvObjCamActions.currentBuildingTile = tile;
+        before = Placed();
+        distribution.PlaceNewObject(ETypes.EnvObjType.building, ETypes.AddEnvObjBy.specific, 2);
+        Assert.True(distribution.BuildingToAdd[2] != null);
+        GameObject added = Assert.Single(Placed().FindAll(g => !before.Contains(g)));
+        Assert.Equal("Temple(Clone)", added.name);
         Assert.NotEqual(tile, GenerateTerrain.vertexInfo[VertexOf(added)].myTile);
-        Assert.DoesNotContain(GenerateTerrain.tileAttributes[tile].myObjects, g => g != null && g.name == "Hut(Clone)");
+        Assert.DoesNotContain(GenerateTerrain.tileAttributes[tile].myObjects, g => g != null && g.name == "Temple(Clone)");
     }
 
     [Fact]
@@ -198,6 +219,17 @@ public class WorldTests : Session
         Assert.NotNull(GameObject.Find("ProceduralGrid"));
         Assert.True(GenerateTerrain.finishedGenerating && MultiplayerScript.createdRoom);
         Assert.True(Local.GetComponent<PlayerScript>().isControllable);
+
+        // Something massive in the player's view from every spot: placement gives up the same way.
+        Restart();
+        Proto.Load();
+        GameObject obstacle = new GameObject("Obstacle");
+        obstacle.tag = "massive";
+        obstacle.transform.position = new Vector3(14.5f, 1.5f, 14.5f);
+        obstacle.AddComponent<Collider>().radius = 3f;
+        On<PlayerCreator>("PlayerCreator").maxAttempts = 5;
+        Engine.Run(1f);
+        Assert.True(obstacle == null && On<BuildSettings>("BUILD_SETTINGS").hostOverride);
     }
 
     [Fact]

@@ -91,9 +91,7 @@ public static class PhotonNetwork
     /// <summary>Host: a remote player joins the room.</summary>
     public static PhotonPlayer Join(int id)
     {
-        PhotonPlayer joined = new PhotonPlayer(id);
-        Engine.Broadcast("OnPhotonPlayerConnected", joined);
-        return joined;
+        return new PhotonPlayer(id);
     }
 
     /// <summary>Host: a remote player leaves; their objects go with them.</summary>
