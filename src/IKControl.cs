@@ -27,10 +27,10 @@ public class IKControl : MonoBehaviour {
 
 	void Awake () {
 		//just the way structured.
-		lookUpDetector = transform.parent.transform.parent.gameObject.GetComponent<PlayerScript>().lookUpDetector.transform;
+		lookUpDetector = transform.parent.parent.GetComponent<PlayerScript>().lookUpDetector.transform;
 
 		// Expects PlayerScript two levels above this object. Awake fails if the hierarchy changes.
-		controlledLocally = transform.parent.transform.parent.gameObject.GetComponent<PlayerScript>().isControllable;
+		controlledLocally = transform.parent.parent.GetComponent<PlayerScript>().isControllable;
 
 		buildSettings = GameObject.Find("BUILD_SETTINGS").GetComponent<BuildSettings>();
 		oculusTouchLeft = GameObject.Find("OculusTouchLeft");
@@ -52,10 +52,10 @@ public class IKControl : MonoBehaviour {
 			if(controlledLocally ){
 				// Reparenting to CamMover is what makes the local controller poses sit in
 				// camera-rig space.
-				leftHandMoveObj.transform.parent = camMover;
-				leftHandRotObj.transform.parent = camMover;
-				rightHandMoveObj.transform.parent = camMover;
-				rightHandRotObj.transform.parent = camMover;
+				leftHandMoveObj.parent = camMover;
+				leftHandRotObj.parent = camMover;
+				rightHandMoveObj.parent = camMover;
+				rightHandRotObj.parent = camMover;
 			}
 		}
 	}

@@ -76,14 +76,14 @@ public class Instructions : VariableExtension {
         // The current state is stored so hiding restores it.
         PlayerScript.previousPlayerState = PlayerScript.playerState;
     PlayerScript.playerState = ETypes.PlayerState.instructions;
-    instCam.gameObject.SetActive(true);
+    instCam.SetActive(true);
   }
 
   public void HideInstructions()
   {
     // Hide at Start restores previousPlayerState before any show has set it.
     PlayerScript.playerState = PlayerScript.previousPlayerState;
-    instCam.gameObject.SetActive(false);
+    instCam.SetActive(false);
   }
 
 }

@@ -55,7 +55,7 @@ public class PartRepository : Photon.MonoBehaviour {
 			// Maps a view ID to a player number. For example, with integer division, a view ID of
 			// 3002 gives 3.
 			if( (infos[i].playerID - 2) / 1000 == playerIDdisconnected){
-				GameObject go = Instantiate(playerParts[infos[i].bodyType], newLoc, infos[i].playerObj.transform.rotation) as GameObject;
+				GameObject go = Instantiate(playerParts[infos[i].bodyType], newLoc, infos[i].playerObj.transform.rotation);
 				go.GetComponent<PlayerParts>().myMeshRenderer.material = playerSkins[infos[i].skinTone];
 				// This removes from the list while the loop walks a copied array. Indices stay
 				// aligned only until the first removal.

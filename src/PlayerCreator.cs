@@ -30,8 +30,7 @@ public class PlayerCreator : VariableExtension {
 
 	IEnumerator CreatePlayer () {
 		while(GenerateTerrain.finishedGenerating == false) {
-			WaitForSeconds waitTime = new WaitForSeconds(0.05f);
-			yield return waitTime;
+			yield return new WaitForSeconds(0.05f);
 		}
 
 		//fix space available for players.
@@ -41,7 +40,7 @@ public class PlayerCreator : VariableExtension {
 		// Spawned at the origin. Other clients treat a zero position as not yet placed.
 		GameObject player = PhotonNetwork.Instantiate("Player", new Vector3(0f, 0f, 0f), Quaternion.identity, 0);
 		player.name = "Player" + PhotonNetwork.player.ID;
-		PlayerScript PS = player.gameObject.GetComponent<PlayerScript>();
+		PlayerScript PS = player.GetComponent<PlayerScript>();
 		PS.enabled = true;
 		PS.myNum = PhotonNetwork.player.ID;
 		GameManager.localPlayer = player;
@@ -134,11 +133,10 @@ public class PlayerCreator : VariableExtension {
 		cameraHead.y = player.transform.position.y;
 		player.transform.LookAt(cameraHead);
 
-		float RangeRaycast = PlayerViewClearanceDistance; //default is about 50 when starting from a height of about 2f. too short for quad.
 		Vector3 fwd = player.transform.TransformDirection(Vector3.forward);
 		// The ray starts from the player and covers PlayerViewClearanceDistance along its forward
 		// direction.
-		RaycastHit[] hits = Physics.RaycastAll(player.transform.position, fwd, RangeRaycast);
+		RaycastHit[] hits = Physics.RaycastAll(player.transform.position, fwd, PlayerViewClearanceDistance);
 		foreach(RaycastHit hit in hits){
 			if(hit.collider != null){
 				// Large objects, the terrain itself or scatter within range cause another

@@ -36,8 +36,7 @@ public class PlayerInit : Photon.MonoBehaviour {
 	IEnumerator InitiateNewPlayerAlert () {
 
 		while(GenerateTerrain.finishedGenerating == false) {
-			WaitForSeconds waitTime = new WaitForSeconds(0.05f);
-			yield return waitTime;
+			yield return new WaitForSeconds(0.05f);
 		}
 
 		//wait a little bit for control over the camera and ui
