@@ -15,7 +15,7 @@ public class PartRepository : Photon.MonoBehaviour {
 	/// </summary>
 	[SerializeField] private Material[] playerSkins; // 5.
 	struct PlayerInfo{
-		public int playerID;
+		public int viewID;
 		public GameObject playerObj;
 		public Vector3 location;
 		public int bodyType;
@@ -27,9 +27,9 @@ public class PartRepository : Photon.MonoBehaviour {
 		players = new List<PlayerInfo>();
 	}
 
-	public void ConnectAction(int pID, GameObject pObj){
+	public void ConnectAction(int viewID, GameObject pObj){
 		PlayerInfo info = new PlayerInfo();
-		info.playerID = pID;
+		info.viewID = viewID;
 		info.playerObj = pObj;
 		Debug.Log ("This is the new player's gameObject: " + info.playerObj.name);
 		// Position, body and skin are copied once here. Later movement or changes are not tracked.
@@ -54,7 +54,7 @@ public class PartRepository : Photon.MonoBehaviour {
 
 			// Maps a view ID to a player number. For example, with integer division, a view ID of
 			// 3002 gives 3.
-			if( (infos[i].playerID - 2) / 1000 == playerIDdisconnected){
+			if( (infos[i].viewID - 2) / 1000 == playerIDdisconnected){
 				GameObject go = Instantiate(playerParts[infos[i].bodyType], newLoc, infos[i].playerObj.transform.rotation);
 				go.GetComponent<PlayerParts>().myMeshRenderer.material = playerSkins[infos[i].skinTone];
 				// This removes from the list while the loop walks a copied array. Indices stay

@@ -100,10 +100,10 @@ public class PlayerCreator : VariableExtension {
 				possiblePositions.Add(pos);
 			}
 		}
-		Vector3[] temp = possiblePositions.ToArray(); //for speed of picking a random index.
-		// If no vertex lies strictly inside the range, temp is empty and indexing fails.
-		int randomIndex = UnityEngine.Random.Range(0, temp.Length);
-		Vector3 selectedPos = temp[randomIndex];
+		Vector3[] possiblePositionsArray = possiblePositions.ToArray(); //for speed of picking a random index.
+		// If no vertex lies strictly inside the range, the array is empty and indexing fails.
+		int randomIndex = UnityEngine.Random.Range(0, possiblePositionsArray.Length);
+		Vector3 selectedPos = possiblePositionsArray[randomIndex];
 
 		//check all players positions and set a required bubble around each.
 		GameObject[] allOtherPlayers = GameObject.FindGameObjectsWithTag("Player");

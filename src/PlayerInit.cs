@@ -11,11 +11,11 @@ public class PlayerInit : Photon.MonoBehaviour {
 
 	public Transform newPlayerCamPos;
 	private GameObject newPlayerCam;
-	private NewPlayerCam NPC;
+	private NewPlayerCam newPlayerCamScript;
 
 	void Awake(){
 		newPlayerCam = GameObject.Find("NewPlayerCam");
-		NPC = newPlayerCam.GetComponent<NewPlayerCam>();
+		newPlayerCamScript = newPlayerCam.GetComponent<NewPlayerCam>();
 	}
 
 	void Start () {
@@ -48,16 +48,16 @@ public class PlayerInit : Photon.MonoBehaviour {
 			if(!photonView.isMine){ yield break; }
 			newPlayerCam.transform.position = newPlayerCamPos.position;
 			newPlayerCam.transform.rotation = newPlayerCamPos.rotation;
-			NPC.Begin();
+			newPlayerCamScript.Begin();
 
 			//let everyone now about the new player hallucination if available.
-			MessageDispatcher.Telegram TEL = new MessageDispatcher.Telegram();
-			TEL.genMsg = ETypes.GeneralMessage.newPlayer;
-			TEL.emotionState = ETypes.EmotionState.none;
+			MessageDispatcher.Telegram telegram = new MessageDispatcher.Telegram();
+			telegram.genMsg = ETypes.GeneralMessage.newPlayer;
+			telegram.emotionState = ETypes.EmotionState.none;
 			// The same telegram goes to both Earthsound and hallucination. Both objects must
 			// exist.
-			MessageDispatcher.DispatchMessage(GameObject.Find("Earthsound").GetComponent<EarthSounds>(), TEL);
-			MessageDispatcher.DispatchMessage(GameObject.Find("hallucination").GetComponent<Hallucinations>(), TEL);
+			MessageDispatcher.DispatchMessage(GameObject.Find("Earthsound").GetComponent<EarthSounds>(), telegram);
+			MessageDispatcher.DispatchMessage(GameObject.Find("hallucination").GetComponent<Hallucinations>(), telegram);
 		}
 		yield return null;
 	}
