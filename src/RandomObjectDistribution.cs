@@ -246,7 +246,8 @@ public class RandomObjectDistribution : VariableExtension {
             int vAbove = vn - GenerateTerrain.terrainWidth;
             if ((0 < vAbove) && (vAbove < GenerateTerrain.vertices.Length)) { neighbors[2] = GenerateTerrain.vertices[vAbove]; }
             int vBelow = vn + GenerateTerrain.terrainWidth;
-            if ((0 < vBelow) && (vBelow < GenerateTerrain.vertices.Length)) { neighbors[3] = GenerateTerrain.vertices[vBelow]; }            float maxDiff = go.GetComponent<EnvironmentAsset>().myData.max_slope;
+            if ((0 < vBelow) && (vBelow < GenerateTerrain.vertices.Length)) { neighbors[3] = GenerateTerrain.vertices[vBelow]; }
+            float maxDiff = go.GetComponent<EnvironmentAsset>().myData.max_slope;
 
             // Neighbor slots left unset stay at Vector3.zero and take part in the comparison.
             for (int i = 0; i < neighbors.Length; i++)
